@@ -1,0 +1,8 @@
+namespace SolleZa.Interfaces
+{
+    public interface IClipBoard
+    {
+        string GetText();
+        void SetText(string text);
+    }
+}
