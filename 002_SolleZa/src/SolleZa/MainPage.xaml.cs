@@ -437,6 +437,14 @@ namespace SolleZa
 
         }
    
+        void ShowAd()
+        {
+            if (!Global.RemoveBanner)
+            {
+                DependencyService.Get<IGoogleAds>().AddBanner();
+            }
+        }
+
         public void OnTouchProGrid(object sender, EventArgs args)
         {
             // Tapping the grid opens the person count picker, which also triggers the Focused

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace SolleZa.Controls
+{
+    public class ScrollViewEx : ScrollView
+    {
+    }
+}
