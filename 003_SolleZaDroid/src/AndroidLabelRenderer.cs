@@ -6,7 +6,6 @@ using Xamarin.Forms.Platform.Android;
 using Java.Util;
 using Android.Runtime;
 using Android.Graphics;
-using SolleZa.Droid.Controls;
 using Java.Lang;
 using Android.Text;
 

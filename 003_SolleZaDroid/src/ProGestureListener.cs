@@ -2,7 +2,6 @@ using Android.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform;
 using Xamarin.Forms.Platform.Android;
-using SolleZa.Droid.Controls;
 using SolleZa.Droid;
 
 namespace SolleZa.Droid

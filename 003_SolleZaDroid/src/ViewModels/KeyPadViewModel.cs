@@ -4,13 +4,15 @@ using Android.Views;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Common = SolleZa.Common;
 using Droid = SolleZa.Droid;
 using Managers = SolleZa.Droid.Managers;
 using Views = SolleZa.Droid.Views;
 
 namespace SolleZa.Droid.ViewModels
 {
+    // Inside the namespace, so Common means SolleZa.Common rather than SolleZa.Droid.Common.
+    using Common = SolleZa.Common;
+
     /// <summary>
     /// Drives the keypad screen: every key goes into the action container, and each change
     /// recalculates, refreshes the three text views and saves the input. The activity's layout must
@@ -410,11 +412,11 @@ namespace SolleZa.Droid.ViewModels
             activity.FindViewById<Views.ClickableImageButton>(Resource.Id.ImageButtonOperatorDelete).Click += AddOperatorOthers;
             activity.FindViewById<Views.ClickableTextView>(Resource.Id.TextViewOperatorDivision).Click += AddOperator;
             activity.FindViewById<Views.ClickableTextView>(Resource.Id.TextViewOperatorMultifly).Click += AddOperator;
-            activity.FindViewById<Views.ClickableTextView>(Resource.Id.TextViewOperatorPlus).Click += AddOperatorOthers;
+            activity.FindViewById<Views.ClickableTextView>(Resource.Id.TextViewOperatorPlus).Click += AddOperator;
 
             activity.FindViewById<Views.ClickableTextView>(Resource.Id.TextViewOperatorMinus).Click += AddOperator;
             activity.FindViewById<Views.ClickableTextView>(Resource.Id.TextViewOperatorBlank).Click += AddOperator;
-            activity.FindViewById<Views.ClickableTextView>(Resource.Id.TextViewOperatorEqual).Click += AddOperator;
+            activity.FindViewById<Views.ClickableTextView>(Resource.Id.TextViewOperatorEqual).Click += AddOperatorOthers;
             activity.FindViewById<Views.ClickableTextView>(Resource.Id.TextViewOperatorAllClear).Click += AddOperator;
             activity.FindViewById<Views.ClickableTextView>(Resource.Id.TextViewOperatorShare).Click += AddOperatorOthers;
             activity.FindViewById<Views.ClickableTextView>(Resource.Id.TextViewOperatorDoubleZero).Click += AddOperator;

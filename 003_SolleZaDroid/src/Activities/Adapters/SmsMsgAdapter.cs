@@ -2,6 +2,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using SolleZa.Common;
+using SolleZa.Droid.Helpers;
 using SolleZa.Droid.Models;
 using System.Collections.Generic;
 
