@@ -728,6 +728,7 @@ namespace Android.App
 			public Builder SetMessage(string message) => Step(d => d.message = message);
 			public Builder SetView(View view) => Step(d => d.customView = view);
 			public Builder SetCancelable(bool cancelable) { this.cancelable = cancelable; return this; }
+			public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) => Step(d => { d.items = items; d.itemHandler = handler; });
 			public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
 				=> Step(d => { d.items = items; d.checkedItem = checkedItem; d.itemHandler = handler; d.singleChoice = true; });
 			public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.buttons[-1] = (text, handler));

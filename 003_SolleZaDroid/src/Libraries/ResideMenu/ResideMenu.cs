@@ -10,7 +10,8 @@ namespace SolleZa.Droid.Libraries.ResideMenu
 {
     /// <summary>
     /// A side menu laid over the activity. ScrollViewRightMenu holds the right menu's views
-    /// (scrollViewMenu and what the activity adds); Opened and Closed tell when it shows.
+    /// (scrollViewMenu and what the activity adds); a swipe to the left from the right edge opens
+    /// it, a swipe to the right closes it, and Opened and Closed tell when it shows.
     /// </summary>
     public class ResideMenu : FrameLayout
     {
@@ -24,6 +25,9 @@ namespace SolleZa.Droid.Libraries.ResideMenu
         public event EventHandler Closed;
 
         readonly List<Direction> disabledSwipeDirections = new List<Direction>();
+        View viewActivity;
+        bool isOpened;
+        float downX;
 
         public bool Use3D { get; set; }
 
@@ -37,14 +41,59 @@ namespace SolleZa.Droid.Libraries.ResideMenu
             ScrollViewRightMenu.Visibility = ViewStates.Gone;
         }
 
+        /// <summary>
+        /// Takes the activity's content under the menu and the menu's place in the window, so the
+        /// activity's touches pass through DispatchTouchEvent first.
+        /// </summary>
         public void AttachToActivity(Activity activity)
         {
-            (activity.Window.DecorView as ViewGroup).AddView(this);
+            var viewDecor = activity.Window.DecorView as ViewGroup;
+            viewActivity = viewDecor.GetChildAt(0);
+            viewDecor.RemoveView(viewActivity);
+            AddView(viewActivity, 0);
+            viewDecor.AddView(this, 0);
+            var metrics = activity.Resources.DisplayMetrics;
+            Layout(0, 0, metrics.WidthPixels, metrics.HeightPixels);
         }
 
         public void SetSwipeDirectionDisable(Direction direction)
         {
             disabledSwipeDirections.Add(direction);
+        }
+
+        /// <summary>
+        /// A swipe counts when it moves a quarter of the width; to open, it starts on the right
+        /// eighth of the screen. Example: on a 1080 px screen, from x 1000 to 80 opens the menu.
+        /// </summary>
+        public override bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (e.Action == MotionEventActions.Down)
+                downX = e.RawX;
+            else if (e.Action == MotionEventActions.Up)
+            {
+                var moved = e.RawX - downX;
+                if (!isOpened && moved < -Width / 4 && downX > Width - Width / 8 && !disabledSwipeDirections.Contains(Direction.Right))
+                {
+                    SetOpened(true);
+                    return true;
+                }
+                if (isOpened && moved > Width / 4)
+                {
+                    SetOpened(false);
+                    return true;
+                }
+            }
+            return viewActivity?.DispatchTouchEvent(e) ?? false;
+        }
+
+        void SetOpened(bool opened)
+        {
+            isOpened = opened;
+            ScrollViewRightMenu.Visibility = opened ? ViewStates.Visible : ViewStates.Gone;
+            if (opened)
+                Opened?.Invoke(this, EventArgs.Empty);
+            else
+                Closed?.Invoke(this, EventArgs.Empty);
         }
     }
 }
