@@ -87,48 +87,60 @@ namespace SolleZa.Droid
 			public const int copy = 0x7f070029;
 			public const int currency_spinner = 0x7f07002a;
 			public const int currency_tv = 0x7f07002b;
-			public const int flag_iv = 0x7f07002c;
-			public const int frgMain = 0x7f07002d;
-			public const int headerView = 0x7f07002e;
-			public const int historyListView = 0x7f07002f;
-			public const int image = 0x7f070030;
-			public const int ivFlag = 0x7f070031;
-			public const int listView = 0x7f070032;
-			public const int llAdsView = 0x7f070033;
-			public const int pager = 0x7f070034;
-			public const int placeholderTextView = 0x7f070035;
-			public const int realtabcontent = 0x7f070036;
-			public const int scrollViewMenu = 0x7f070037;
-			public const int skipCountContainer = 0x7f070038;
-			public const int skipCountSpinner = 0x7f070039;
-			public const int sv_right_menu = 0x7f07003a;
-			public const int textViewExpression = 0x7f07003b;
-			public const int textViewResult = 0x7f07003c;
-			public const int tvName = 0x7f07003d;
-			public const int useZeroSkipSwitch = 0x7f07003e;
-			public const int viewpager_indicator = 0x7f07003f;
+			public const int donationButton = 0x7f07002c;
+			public const int donation_once_1900 = 0x7f07002d;
+			public const int donation_once_29000 = 0x7f07002e;
+			public const int donation_once_3900 = 0x7f07002f;
+			public const int donation_once_4900 = 0x7f070030;
+			public const int donation_once_49000 = 0x7f070031;
+			public const int donation_once_9900 = 0x7f070032;
+			public const int donation_once_99000 = 0x7f070033;
+			public const int flag_iv = 0x7f070034;
+			public const int frgMain = 0x7f070035;
+			public const int headerView = 0x7f070036;
+			public const int historyListView = 0x7f070037;
+			public const int historyPlaceholder = 0x7f070038;
+			public const int image = 0x7f070039;
+			public const int instructionsButton = 0x7f07003a;
+			public const int ivFlag = 0x7f07003b;
+			public const int listView = 0x7f07003c;
+			public const int llAdsView = 0x7f07003d;
+			public const int pager = 0x7f07003e;
+			public const int placeholderTextView = 0x7f07003f;
+			public const int realtabcontent = 0x7f070040;
+			public const int removeAdsButton = 0x7f070041;
+			public const int scrollViewMenu = 0x7f070042;
+			public const int skipCountContainer = 0x7f070043;
+			public const int skipCountSpinner = 0x7f070044;
+			public const int sv_right_menu = 0x7f070045;
+			public const int textViewExpression = 0x7f070046;
+			public const int textViewResult = 0x7f070047;
+			public const int tvName = 0x7f070048;
+			public const int useZeroSkipSwitch = 0x7f070049;
+			public const int viewpager_indicator = 0x7f07004a;
 		}
 
 		public partial class Layout
 		{
 			public const int HistoryListItem = 0x7f090000;
-			public const int InstructionsLayout = 0x7f090001;
-			public const int MainFragmentView = 0x7f090002;
-			public const int MenuListItem = 0x7f090003;
-			public const int NbbangView = 0x7f090004;
-			public const int SmsListItem = 0x7f090005;
-			public const int SmsMsgsView = 0x7f090006;
-			public const int Tabbar = 0x7f090007;
-			public const int Toolbar = 0x7f090008;
-			public const int activity_main = 0x7f090009;
-			public const int content_donation_dialog = 0x7f09000a;
-			public const int layout_currency_menu_header = 0x7f09000b;
-			public const int layout_currency_menu_list = 0x7f09000c;
-			public const int layout_tabs = 0x7f09000d;
-			public const int platform_currency_ui_input_small_item = 0x7f09000e;
-			public const int residemenu = 0x7f09000f;
-			public const int simple_image = 0x7f090010;
-			public const int support_simple_spinner_dropdown_item = 0x7f090011;
+			public const int IapView = 0x7f090001;
+			public const int InstructionsLayout = 0x7f090002;
+			public const int MainFragmentView = 0x7f090003;
+			public const int MenuListItem = 0x7f090004;
+			public const int NbbangView = 0x7f090005;
+			public const int SmsListItem = 0x7f090006;
+			public const int SmsMsgsView = 0x7f090007;
+			public const int Tabbar = 0x7f090008;
+			public const int Toolbar = 0x7f090009;
+			public const int activity_main = 0x7f09000a;
+			public const int content_donation_dialog = 0x7f09000b;
+			public const int layout_currency_menu_header = 0x7f09000c;
+			public const int layout_currency_menu_list = 0x7f09000d;
+			public const int layout_tabs = 0x7f09000e;
+			public const int platform_currency_ui_input_small_item = 0x7f09000f;
+			public const int residemenu = 0x7f090010;
+			public const int simple_image = 0x7f090011;
+			public const int support_simple_spinner_dropdown_item = 0x7f090012;
 		}
 
 		public partial class Menu
@@ -148,6 +160,9 @@ namespace SolleZa.Droid
 		public partial class String
 		{
 			public const int ApplicationName = 0x7f0d0000;
+			public const int Donation = 0x7f0d0001;
+			public const int RemoveAds = 0x7f0d0002;
+			public const int ShowInstructions = 0x7f0d0003;
 		}
 
 		public partial class Style

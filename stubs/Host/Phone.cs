@@ -275,7 +275,8 @@ namespace Host
 			foreach (var w in Windows().Reverse())
 			{
 				var views = Visible(w.Root).OfType<TextView>().ToList();
-				var view = views.FirstOrDefault(v => v.Text == text) ?? views.FirstOrDefault(v => string.Equals(v.Text?.Trim(), text, StringComparison.OrdinalIgnoreCase));
+				var view = views.FirstOrDefault(v => v.Text == text) ?? views.FirstOrDefault(v => string.Equals(v.Text?.Trim(), text, StringComparison.OrdinalIgnoreCase))
+					?? Visible(w.Root).OfType<ImageView>().FirstOrDefault(v => v.Drawable?.ToString() == text) as View; // an item shown by its icon
 				if (view != null)
 				{
 					if (Deliver(view, Event(MotionEventActions.Down, StandIn.Loop.Now, 0)) is View taker)

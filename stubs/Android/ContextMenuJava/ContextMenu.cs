@@ -1,5 +1,6 @@
 // Stand-in for the Java side of the context-menu library that 001 binds (com.pellavex.contextmenu): MenuObject,
 // MenuParams, Utils and ContextMenuDialogFragment, reached only through JNIEnv by Java class and method name.
+using System.Linq;
 using Android.Content;
 using Android.Graphics;
 using Android.OS;
@@ -102,6 +103,17 @@ namespace ContextMenuJava
 			var fragment = new ContextMenuDialogFragment { menuParams = menuParams, Arguments = new Bundle() };
 			fragment.Arguments.PutParcelable("menu_params", menuParams);
 			return fragment;
+		}
+
+		// The host shows the items in order, an untitled one by its icon (`choose @drawable/icon_close`).
+		public override Android.App.Dialog OnCreateDialog(Bundle savedInstanceState) => new MenuDialog(Activity, this);
+
+		sealed class MenuDialog : Android.App.Dialog
+		{
+			readonly ContextMenuDialogFragment menu;
+			public MenuDialog(Context context, ContextMenuDialogFragment menu) : base(context) { this.menu = menu; }
+			internal override string Summary() => string.Join(" | ", menu.menuParams.getMenuObjects().Items.Cast<MenuObject>()
+				.Select((item, i) => string.IsNullOrEmpty(item.getTitle()) ? ((ImageView)((ViewGroup)menu.wrapperButtons.GetChildAt(i)).GetChildAt(0)).Drawable?.ToString() : item.getTitle()));
 		}
 
 		public void setItemClickListener(Java.Lang.Object listener) => itemClickListener = listener;
