@@ -9,6 +9,7 @@ using Android.Graphics;
 using Java.Lang;
 using Android.Text;
 
+[assembly: ExportRenderer(typeof(ProLabel), typeof(AndroidLabelRenderer))]
 namespace SolleZa.Droid
 {
 	/// <summary>

@@ -21,6 +21,8 @@ using ContextCompat = Android.Support.V4.Content.ContextCompat;
 using ActivityCompat = Android.Support.V4.App.ActivityCompat;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.TKStackLayout), typeof(SolleZa.Droid.TKViewRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.TKView), typeof(SolleZa.Droid.TKViewRenderer))]
 namespace SolleZa.Droid
 {
     /// <summary>
@@ -62,6 +64,8 @@ namespace SolleZa.Droid
             // loading time.
             var preDt = DateTime.Now;
             Xamarin.Forms.Forms.Init(this, bundle);
+            // The dependencies show the banner on the activity in front.
+            MainApplication.CurrentActivity = this;
             LoadApplication(new App());
             // This records only Forms initialization and application load time, measured with
             // wall-clock time, so a device clock change during startup would skew the value.

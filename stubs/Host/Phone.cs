@@ -1,6 +1,7 @@
 // The phone: starts the app on the Android stand-in, plays the user's actions and reads the screen.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using DiagnosticListener = System.Diagnostics.DiagnosticListener;
 using System.IO;
 using System.Linq;
@@ -62,7 +63,7 @@ namespace Host
 		}
 
 		// The phone's own settings (clipboard, inbox, permissions) may come before the app starts.
-		public static bool IsSetup(string line) => new[] { "clipboard", "sms", "grant", "deny" }.Contains(line.Trim().Split(' ')[0]);
+		public static bool IsSetup(string line) => new[] { "clipboard", "sms", "grant", "deny", "location" }.Contains(line.Trim().Split(' ')[0]);
 
 		// Runs one action line, then the work it set going.
 		public void Run(string line)
@@ -120,6 +121,7 @@ namespace Host
 					break;
 				case "grant": StandIn.Answer(rest, true); break;
 				case "deny": StandIn.Answer(rest, false); break;
+				case "location": var l = Args(2); StandIn.Location = (double.Parse(l[0], CultureInfo.InvariantCulture), double.Parse(l[1], CultureInfo.InvariantCulture)); break;
 				case "screen": Print(Screen()); break;
 				default: throw new ArgumentException("unknown action: " + action);
 			}
@@ -212,7 +214,12 @@ namespace Host
 					yield return v;
 		}
 
-		static string IdName(View v) => StandIn.Res.IdName(v.Id);
+		// A view's id name, or the x:Name of the Forms element it renders.
+		static string IdName(View v) => StandIn.Res.IdName(v.Id) ?? (v as Xamarin.Forms.Platform.Android.IVisualElementRenderer)?.Element?.StyleId;
+
+		// A Forms element is touched on its native control, the view under the finger.
+		static View Native(View v)
+			=> v is Xamarin.Forms.Platform.Android.IVisualElementRenderer && v.Children.FirstOrDefault() is View c && !(c is Xamarin.Forms.Platform.Android.IVisualElementRenderer) ? c : v;
 
 		// A view id name, or a text on screen.
 		public View Find(string target)
@@ -226,7 +233,7 @@ namespace Host
 					?? all.FirstOrDefault(v => string.Equals(IdName(v), target, StringComparison.OrdinalIgnoreCase))
 					?? all.FirstOrDefault(v => string.Equals((v as TextView)?.Text?.Trim(), target, StringComparison.OrdinalIgnoreCase));
 				if (found != null)
-					return found;
+					return Native(found);
 			}
 			throw new ArgumentException("nothing on screen is " + target);
 		}
@@ -340,7 +347,7 @@ namespace Host
 		{
 			if (view == null || view.Visibility != ViewStates.Visible)
 				return;
-			var name = IdName(view.Id);
+			var name = IdName(view);
 			if (name != null && !(view is Android.Widget.FrameLayout && name == "android:content"))
 				lines.Add((name + ": " + State(view)).TrimEnd());
 			if (view is AdapterView list)
@@ -365,7 +372,7 @@ namespace Host
 		// The texts in a group that no view with an id of its own holds (tab indicators, labels).
 		static IEnumerable<string> Loose(View v)
 		{
-			foreach (var c in v.Children.Where(c => c.Visibility == ViewStates.Visible && IdName(c.Id) == null))
+			foreach (var c in v.Children.Where(c => c.Visibility == ViewStates.Visible && IdName(c) == null))
 			{
 				if (c is TextView t && !string.IsNullOrEmpty(t.Text))
 					yield return t.Text + (t.Selected ? " [selected]" : "");

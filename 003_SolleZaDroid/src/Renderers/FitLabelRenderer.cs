@@ -7,6 +7,7 @@ using Android.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(FitLabel), typeof(SolleZa.Droid.Renderers.FitLabelRenderer))]
 namespace SolleZa.Droid.Renderers
 {
 	/// <summary>

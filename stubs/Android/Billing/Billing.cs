@@ -31,13 +31,9 @@ namespace Xamarin.InAppBilling
 	{
 		readonly Activity activity;
 
-		public InAppBillingServiceConnection(Activity activity, string publicKey)
-		{
-			this.activity = activity;
-			PublicKey = publicKey;
-		}
+		// The key would check the store's signatures; this store signs nothing.
+		public InAppBillingServiceConnection(Activity activity, string publicKey) { this.activity = activity; }
 
-		public string PublicKey { get; }
 		public bool Connected { get; private set; }
 		public BillingHandler BillingHandler { get; private set; }
 		public event Action OnConnected;

@@ -14,6 +14,7 @@ using Android.Runtime;
 using Android.OS;
 using Action = System.Action;
 
+[assembly: ExportRenderer(typeof(ScrollViewEx), typeof(ScrollViewExRenderer))]
 namespace SolleZa.Drod
 {
     /// <summary>
