@@ -19,6 +19,7 @@ namespace Host
 	public class Phone
 	{
 		static int inflight;
+		long timers;
 		static IDisposable httpWatch;
 		(View View, long Down)? pressed;
 
@@ -43,6 +44,7 @@ namespace Host
 		public void Start(string activity = null)
 		{
 			StandIn.AppAssembly = App;
+			timers = Timer.ActiveCount;
 			Directory.CreateDirectory(Path.Combine(DataDir, "files"));
 			// Xamarin.Android keeps Personal files in the app's files folder; .NET takes Personal from XDG_DOCUMENTS_DIR.
 			Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Path.Combine(DataDir, "files"));
@@ -62,7 +64,7 @@ namespace Host
 			Pump();
 		}
 
-		// The phone's own settings (clipboard, inbox, permissions) may come before the app starts.
+		// The phone's own settings (clipboard, inbox, permissions, location) may come before the app starts.
 		public static bool IsSetup(string line) => new[] { "clipboard", "sms", "grant", "deny", "location" }.Contains(line.Trim().Split(' ')[0]);
 
 		// Runs one action line, then the work it set going.
@@ -73,6 +75,7 @@ namespace Host
 				return;
 			var parts = line.Split(' ', 2);
 			var rest = parts.Length > 1 ? parts[1].Trim() : "";
+			timers = Timer.ActiveCount;
 			Guard(() => Act(parts[0], rest));
 			Pump();
 		}
@@ -159,7 +162,8 @@ namespace Host
 			for (var round = 0; round < 1000; round++)
 				try
 				{
-					StandIn.Loop.Pump(QuietMillis, busy: () => Volatile.Read(ref inflight) > 0);
+					// Work is still out while a request is in flight or a delay the action started (Task.Delay) runs.
+					StandIn.Loop.Pump(QuietMillis, busy: () => Volatile.Read(ref inflight) > 0 || Timer.ActiveCount > timers);
 					return;
 				}
 				catch (Exception e)

@@ -210,7 +210,7 @@ namespace Xamarin.Forms.Platform.Android
 				host.AddView(CreateRendererWithContext(child, view.Context).View);
 			element.ChildAdded += (s, e) =>
 			{
-				if (e.Element is VisualElement child && GetRenderer(child)?.View.Parent == null)
+				if (e.Element is VisualElement child)
 					host.AddView(CreateRendererWithContext(child, view.Context).View, Children().ToList().IndexOf(child));
 			};
 			element.ChildRemoved += (s, e) => host.RemoveView(GetRenderer(e.Element as VisualElement)?.View);
