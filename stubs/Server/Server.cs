@@ -16,6 +16,8 @@ namespace SolleZa.Server
 
         static readonly JsonSerializerSettings SnakeCase = new JsonSerializerSettings { ContractResolver = new SnakeCaseContractResolver() };
 
+        static readonly JsonSerializer SnakeCaseSerializer = JsonSerializer.Create(SnakeCase);
+
         readonly object _lock = new object();
         readonly string ratesFile;
         readonly string dataFolder;
@@ -67,7 +69,7 @@ namespace SolleZa.Server
                     Save("devices.json", Devices);
                 }
                 Console.WriteLine("device registered: " + device.Id + " " + device.Uid);
-                await Reply(context, new JObject { ["device"] = JObject.FromObject(device, JsonSerializer.Create(SnakeCase)) });
+                await Reply(context, new JObject { ["device"] = JObject.FromObject(device, SnakeCaseSerializer) });
             });
 
             app.MapGet("/api/currency", async context =>
@@ -77,7 +79,7 @@ namespace SolleZa.Server
                 CurrencyRequests++;
                 Console.WriteLine("currency rates asked: " + rates.Count);
                 var list = rates.Select(r => new CurrencyRate { Id = r.Key, Rate = r.Value });
-                await Reply(context, new JObject { ["currency_rates"] = JArray.FromObject(list, JsonSerializer.Create(SnakeCase)) });
+                await Reply(context, new JObject { ["currency_rates"] = JArray.FromObject(list, SnakeCaseSerializer) });
             });
 
             app.MapPost("/calculator/api/sms_bug_reports", async context =>
@@ -90,7 +92,7 @@ namespace SolleZa.Server
                     Save("sms_bug_reports.json", SmsBugReports);
                 }
                 Console.WriteLine("sms bug report " + report.Id + " from device " + report.DeviceId + ": " + report.Sms);
-                await Reply(context, new JObject { ["sms_bug_report"] = JObject.FromObject(report, JsonSerializer.Create(SnakeCase)) });
+                await Reply(context, new JObject { ["sms_bug_report"] = JObject.FromObject(report, SnakeCaseSerializer) });
             });
 
             // Billing: no purchase is ever verified, so every receipt is refused as unpaid.

@@ -2,19 +2,12 @@ using System.IO;
 using Android.Views;
 using SolleZa.Droid.Helpers;
 using Xunit;
+using static SolleZa.Tests.SharedTestHost;
 
 namespace SolleZa.Tests
 {
     public class SmsManagerTests
     {
-        static void Run(Host.Phone phone, params string[] lines)
-        {
-            foreach (var line in lines)
-            {
-                phone.Run(line);
-            }
-        }
-
         static string Clipboard(Host.Phone phone) => File.ReadAllText(Path.Combine(phone.DataDir, "clipboard.txt"));
 
         static string Date(long ms) => DateTimeHelper.DateTimeFormatMonDay(DateTimeHelper.JavaTimeStampToDateTime(ms), "en");
