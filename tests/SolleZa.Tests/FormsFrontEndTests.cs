@@ -48,6 +48,8 @@ namespace SolleZa.Tests
             Assert.Equal("12+8 = | 20", Screen(phone, "historyContainer"));
             Assert.Equal("20 | Twenty", Screen(phone, "statePanelLayout"));
 
+            SharedTestHost.Run(phone, "tap N", "choose 2");
+            Assert.StartsWith("20 (Each $10)", Screen(phone, "statePanelLayout"));
             SharedTestHost.Run(phone, "tap personCountPicker", "choose 4");
             Assert.Equal("4", Screen(phone, "personCountPicker"));
             Assert.StartsWith("20 (Each $5)", Screen(phone, "statePanelLayout"));
