@@ -292,7 +292,7 @@ namespace SolleZa.Droid
             .WithCallback(new TooltipCallback(this))
             .Build());
 
-            menuInfoTooltipView.SetTextColor(0);
+            menuInfoTooltipView.SetTextColor((int)Color.ParseColor("#FFFFFF"));
             menuInfoTooltipView.Show();
 
         }

@@ -224,16 +224,22 @@ namespace SolleZa.Droid
             var adRequest = new AdRequest.Builder()
             .Build();
 
-            // Each call adds another pair of handlers to the same ad object, so handlers from
-            // earlier calls fire again on later loads.
-            InterstitialAd.RewardedVideoAdLoaded += (s, e) =>
+            // Each call adds a pair of handlers to the same ad object; they take themselves off
+            // when this load ends, so handlers from earlier calls never fire again.
+            EventHandler loaded = null;
+            EventHandler<RewardedVideoAdFailedToLoadEventArgs> failed = null;
+            InterstitialAd.RewardedVideoAdLoaded += loaded = (s, e) =>
             {
+                InterstitialAd.RewardedVideoAdLoaded -= loaded;
+                InterstitialAd.RewardedVideoAdFailedToLoad -= failed;
                 ShowInterstitial();
             };
 
             // The failure handler gets the ad SDK error code; this method never retries.
-            InterstitialAd.RewardedVideoAdFailedToLoad += (s, e) =>
+            InterstitialAd.RewardedVideoAdFailedToLoad += failed = (s, e) =>
             {
+                InterstitialAd.RewardedVideoAdLoaded -= loaded;
+                InterstitialAd.RewardedVideoAdFailedToLoad -= failed;
                 failureHandler?.Invoke(e.ErrorCode);
                 return;
             };

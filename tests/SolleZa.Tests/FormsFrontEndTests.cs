@@ -82,6 +82,13 @@ namespace SolleZa.Tests
             SharedTestHost.Run(phone, "tap 4×5 =", "choose Remove all");
             Assert.Equal("", Screen(phone, "historyContainer"));
             Assert.Equal("Calculation History", Screen(phone, "historyPlaceholderLabel"));
+
+            // With 101 rows kept, a new row pushes out the oldest.
+            Global.SaveHistory(string.Concat(Enumerable.Range(1, 101).Select(n => $"{n}+0 ={n}\n")));
+            phone = SharedTestHost.Restart(phone, "OldMainActivity");
+            SharedTestHost.Run(phone, "tap 7", "tap =");
+            var rows = Page.FindByName<StackLayout>("historyContainer").Children;
+            Assert.Equal(new[] { "2+0 =", "7 =" }, new[] { rows[0], rows[100] }.Select(r => ((Label)((StackLayout)r).Children[1]).Text));
         }
 
         [Fact]
@@ -139,6 +146,12 @@ namespace SolleZa.Tests
             Page.FindByName<StackLayout>("historyRootView").Children.Add(label);
             SharedTestHost.Run(phone, "longtap hold");
             Assert.True(held);
+
+            // A vertical scroll view has no inner horizontal one; its content growing is no crash.
+            var vertical = new ScrollViewEx { Content = new Label { Text = "a" } };
+            Page.FindByName<StackLayout>("historyRootView").Children.Add(vertical);
+            ((Label)vertical.Content).Text = "a\nb\nc\nd";
+            SharedTestHost.Run(phone, "screen");
         }
     }
 }

@@ -88,6 +88,14 @@ namespace SolleZa.Tests
             Keys(phone, "TextViewNumber1 TextViewOperatorPlus TextViewNumber1 TextViewOperatorEqual");
             Assert.Contains(phone.Log, l => l.StartsWith("ad request: interstitial"));
 
+            // Over thirty minutes after the last one, the third calculation asks for one.
+            Global.SaveBannerState(System.DateTime.Now.AddMinutes(-31), 0);
+            phone = Restart(phone);
+            Keys(phone, "TextViewNumber1 TextViewOperatorEqual TextViewNumber1 TextViewOperatorEqual");
+            Assert.DoesNotContain(phone.Log, l => l.StartsWith("ad request: interstitial"));
+            Keys(phone, "TextViewNumber1 TextViewOperatorEqual");
+            Assert.Contains(phone.Log, l => l.StartsWith("ad request: interstitial"));
+
             UserPreferenceHelper.SetBool(Global.Key_RemoveBanner, true);
             phone = Restart(phone);
             Assert.DoesNotContain(phone.Log, l => l.StartsWith("ad request: banner"));

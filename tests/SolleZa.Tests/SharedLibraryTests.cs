@@ -28,6 +28,9 @@ namespace SolleZa.Tests
             Assert.Equal(19.5, Typed("12+3×2.5").Calculate().Value);
             Assert.Equal(30, Typed("(12+3)×2").Calculate().Value);
             Assert.Equal(100.5, Typed("100+50%").Calculate().Value);
+            Assert.Equal(0.05, Typed("(2+3)%").Calculate().Value, 10);
+            Assert.Equal(8, Typed("5-(-3)").Calculate().Value);
+            Assert.Equal(-4, Typed("6÷-(3)×2").Calculate().Value);
 
             var negated = Typed("12+3");
             negated.AddOperator("positive_or_negative");
@@ -43,6 +46,16 @@ namespace SolleZa.Tests
             Assert.Equal("(2+3)", closed.Calculate().ExpressionString);
             closed.DeleteLastNode();
             Assert.Equal("2+3", closed.Calculate().ExpressionString);
+
+            // Deleting a ")" leaves the user's own "(" open; a deleted "(" is no longer pending.
+            var reopened = Typed("2×(3+4)");
+            reopened.DeleteLastNode();
+            reopened.AddOperator(")");
+            Assert.Equal("2×(3+4)", reopened.Calculate().ExpressionString);
+            var unopened = Typed("2+(");
+            unopened.DeleteLastNode();
+            unopened.AddExpression("3)");
+            Assert.Equal("(2+3)", unopened.Calculate().ExpressionString);
 
             Assert.True(Typed("1÷0").Calculate().ThrowedException);
             Assert.False(new ActionContainer().AddExpression("1+a"));
@@ -80,6 +93,12 @@ namespace SolleZa.Tests
         {
             Assert.Equal("Twenty One Thousand and Forty Seven", DigitHelper.NumberToWords(21047));
 
+            // A phone that writes 1,5 for one and a half still calculates, shows and spells the fraction.
+            SharedTestHost.Init("de-DE");
+            DisplayHelper.GetCalculatedResult(Typed("50%+1.25").Calculate().Value, out var text, out var words);
+            Assert.Equal("1.75", text);
+            Assert.Equal("One Point Seven Five", words);
+
             SharedTestHost.Init("ko-KR");
             Assert.Equal("일억 이천삼백사십오만 육천칠백팔십구", DigitHelper.NumberToWords(123456789));
         }
@@ -93,6 +112,12 @@ namespace SolleZa.Tests
             var parser = new SmsParser();
             Assert.True(parser.Parse(sms));
             Assert.Equal("90000", parser.CreateExpression());
+
+            // An amount with cents found inside a message keeps its decimal point.
+            Settings.Instance.CurrencyInfo = new CurrencyInfo { ISOCurrencySymbol = "USD", CurrencySymbol = "$", RegionName = "US" };
+            parser = new SmsParser();
+            Assert.True(parser.Parse("The balance of account no.123456789 as at 17/10/11 is SGD 1,250.00. To amend your alerts"));
+            Assert.Equal("1250.00", parser.CreateExpression());
         }
 
         [Fact]
@@ -130,6 +155,9 @@ namespace SolleZa.Tests
 
             new Device { Id = 1 }.GetEncryptedJson(out var otherAuth);
             Assert.Null(BaseModel.GetDecryptedResponse(body, otherAuth));
+
+            var cipher = new XorCipher();
+            Assert.Equal("", cipher.Decrypt(cipher.Encrypt("", 5), 5));
         }
     }
 }

@@ -120,7 +120,7 @@ namespace SolleZa
                     (expression, result) =>
                     {
                         // ignoreSave is true because these rows come from storage already.
-                        AddLabel(expression, result, false);
+                        AddLabel(expression, result, true);
                     });
             });
 
@@ -140,11 +140,11 @@ namespace SolleZa
                 BackgroundColor = Color.FromHex("#d3d3d3")
             };
 
-            // Trims from the end until at most 100 rows remain. This runs before the new row is
-            // appended, so the container can hold 101 rows afterwards.
+            // Trims the oldest rows from the front until at most 100 remain. This runs before the
+            // new row is appended, so the container can hold 101 rows afterwards.
             while (historyContainer.Children.Count > 100)
             {
-                historyContainer.Children.RemoveAt(historyContainer.Children.Count - 1);
+                historyContainer.Children.RemoveAt(0);
             }
 
             var expressionView = new Label

@@ -213,6 +213,7 @@ namespace SolleZa.Droid.Activities
                 {
                 }
             }
+            cursor.Close();
 
             listAdapter.NotifyDataSetChanged();
 

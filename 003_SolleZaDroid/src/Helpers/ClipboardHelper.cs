@@ -13,8 +13,8 @@ namespace SolleZa.Droid.Helpers
                 (ClipboardManager)Application.Context.GetSystemService(Context.ClipboardService);
 
             // Returns only the first item's text. This is null when that item holds a URI or
-            // intent.
-            var item = service.PrimaryClip.GetItemAt(0).Text;
+            // intent, or when the clipboard is empty.
+            var item = service.PrimaryClip?.GetItemAt(0).Text;
             return item;        
         }
 

@@ -68,8 +68,14 @@ namespace SolleZa.Droid.Helpers
 			if (!InterstitialAd.IsLoaded)
 			{
 				var request = new AdRequest.Builder().Build();
-				InterstitialAd.RewardedVideoAdLoaded += (s, e) =>
+				// This load's handlers take themselves off when it ends, so those of earlier calls
+				// never run again nor keep their activity.
+				EventHandler loaded = null;
+				EventHandler<Android.Gms.Ads.Reward.RewardedVideoAdFailedToLoadEventArgs> failed = null;
+				InterstitialAd.RewardedVideoAdLoaded += loaded = (s, e) =>
 				{
+					InterstitialAd.RewardedVideoAdLoaded -= loaded;
+					InterstitialAd.RewardedVideoAdFailedToLoad -= failed;
 					// The task completes with 0 before Show is posted to the UI thread, so
 					// awaiting it does not wait for the ad to close.
 					_task.TrySetResult(0);
@@ -79,8 +85,10 @@ namespace SolleZa.Droid.Helpers
 					});
 				};
 
-				InterstitialAd.RewardedVideoAdFailedToLoad += (s, e) =>
+				InterstitialAd.RewardedVideoAdFailedToLoad += failed = (s, e) =>
 				{
+					InterstitialAd.RewardedVideoAdLoaded -= loaded;
+					InterstitialAd.RewardedVideoAdFailedToLoad -= failed;
 					_task.TrySetResult(e.ErrorCode);
 				};
 
@@ -109,13 +117,20 @@ namespace SolleZa.Droid.Helpers
 		public static void RequestNewInterstitial(Action<int> failureHandler)
 		{
 			var request = new AdRequest.Builder().Build();
-			InterstitialAd.RewardedVideoAdLoaded += (s, e) =>
+			// As in AddInterstitial, this load's handlers take themselves off when it ends.
+			EventHandler loaded = null;
+			EventHandler<Android.Gms.Ads.Reward.RewardedVideoAdFailedToLoadEventArgs> failed = null;
+			InterstitialAd.RewardedVideoAdLoaded += loaded = (s, e) =>
 			{
+				InterstitialAd.RewardedVideoAdLoaded -= loaded;
+				InterstitialAd.RewardedVideoAdFailedToLoad -= failed;
 				ShowInterstitial();
 			};
 
-			InterstitialAd.RewardedVideoAdFailedToLoad += (s, e) =>
+			InterstitialAd.RewardedVideoAdFailedToLoad += failed = (s, e) =>
 			{
+				InterstitialAd.RewardedVideoAdLoaded -= loaded;
+				InterstitialAd.RewardedVideoAdFailedToLoad -= failed;
 				failureHandler?.Invoke(e.ErrorCode);
 			};
 

@@ -20,8 +20,8 @@ namespace SolleZa.Droid.Helpers
 
 			name = name.ToUpper();
 			var culture = CultureInfo.GetCultures(CultureTypes.SpecificCultures)
-				.Where(x => new RegionInfo(x.LCID).ThreeLetterISORegionName.ToUpper() == name)
-				.Select(x => new RegionInfo(x.LCID).TwoLetterISORegionName)
+				.Where(x => new RegionInfo(x.Name).ThreeLetterISORegionName.ToUpper() == name)
+				.Select(x => new RegionInfo(x.Name).TwoLetterISORegionName)
 				.FirstOrDefault();
 			return culture;
 		}
@@ -33,7 +33,7 @@ namespace SolleZa.Droid.Helpers
 
 			foreach (CultureInfo ci in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
 			{
-				var ri = new RegionInfo(ci.LCID);
+				var ri = new RegionInfo(ci.Name);
 
 				// Several cultures share one region (one per language), so only the first
 				// RegionInfo per region Name is kept.

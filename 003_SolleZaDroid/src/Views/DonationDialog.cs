@@ -25,7 +25,7 @@ namespace SolleZa.Droid.Views
 			WindowManagerLayoutParams lp = new WindowManagerLayoutParams(
 				WindowManagerLayoutParams.MatchParent,
 				WindowManagerLayoutParams.MatchParent,
-				WindowManagerTypes.SystemAlert,
+				WindowManagerTypes.Application,
 				WindowManagerFlags.DimBehind,
 				Android.Graphics.Format.Translucent
 			);

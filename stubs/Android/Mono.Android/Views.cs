@@ -61,7 +61,7 @@ namespace Android.Views
 	public enum FocusSearchDirection { Right = 66, Down = 130 }
 	public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
 	[Flags] public enum MetaKeyStates { None = 0 }
-	public enum WindowManagerTypes { SystemAlert = 2003 }
+	public enum WindowManagerTypes { Application = 2 }
 	[Flags] public enum WindowManagerFlags { DimBehind = 2 }
 
 	[Flags] public enum GravityFlags { CenterHorizontal = 1, Center = 17, Bottom = 80 }

@@ -40,7 +40,7 @@ namespace SolleZa.Common
                 // "2+3)" becomes "(2+3)".
                 if (_openingBrackets.Count == 0)
                 {
-                    _nodes.Insert(0, new Operator() { Type = NodeType.Operator, OperatorType = "(" });
+                    _nodes.Insert(0, new Operator() { Type = NodeType.Operator, OperatorType = "(", Inserted = true });
                 }
                 else
                 {
@@ -147,17 +147,47 @@ namespace SolleZa.Common
                 var lastNode = _nodes[_nodes.Count-1];
                 _nodes.RemoveAt(_nodes.Count - 1);
 
-                // Removing a ")" also removes the first "(" in the list, which is the one inserted
-                // at the front when there was no pending bracket.
+                // Removing a ")" finds its "(": one inserted at the front when there was no pending
+                // bracket goes too, and one the user typed is pending again. Removing a "(" takes it
+                // off the pending list.
                 if (lastNode is Operator && (lastNode as Operator).OperatorType == ")")
                 {
-                    var openNode = FindNode(true, "(");
-                    if (openNode != null)
+                    var openNode = FindOpeningBracket();
+                    if (openNode != null && openNode.Inserted)
                     {
                         _nodes.Remove(openNode);
                     }
+                    else if (openNode != null)
+                    {
+                        _openingBrackets.Add(openNode);
+                    }
+                }
+                else if (lastNode is Operator && (lastNode as Operator).OperatorType == "(" && _openingBrackets.Count > 0)
+                {
+                    _openingBrackets.RemoveAt(_openingBrackets.Count - 1);
                 }
             }
+        }
+
+        /// <summary>
+        /// The "(" that the last ")" closed: the nearest one back from the end not closed on the way.
+        /// </summary>
+        private Operator FindOpeningBracket()
+        {
+            int depth = 0;
+            for (int i = _nodes.Count - 1; i >= 0; i--)
+            {
+                var type = (_nodes[i] as Operator)?.OperatorType;
+                if (type == ")")
+                {
+                    depth++;
+                }
+                else if (type == "(" && depth-- == 0)
+                {
+                    return _nodes[i] as Operator;
+                }
+            }
+            return null;
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace SolleZa.Common
                     needShowFullBanner = true;
                 }
 
-                if (interval.TotalMinutes >= 30 && (lastShowingCount - calcCount >= 3))
+                if (interval.TotalMinutes >= 30 && (calcCount - lastShowingCount >= 3))
                 {
                     needShowFullBanner = true;
                 }
@@ -74,7 +74,7 @@ namespace SolleZa.Common
         }
 
         /// <summary>
-        /// The null check outside the lock lets two threads each create an instance.
+        /// The null check is made again inside the lock, so two threads never each create an instance.
         /// </summary>
         public static BannerManager Instance
         {
@@ -84,7 +84,8 @@ namespace SolleZa.Common
                 {
                     lock (_lock)
                     {
-                        instance = new BannerManager();
+                        if (instance == null)
+                            instance = new BannerManager();
                     }
                 }
                 return instance;

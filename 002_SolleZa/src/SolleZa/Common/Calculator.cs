@@ -62,7 +62,7 @@ namespace SolleZa.Common
                         throw new CalculatingException("Calculator Exception error : Operand not found");
 
                     // A "-" with one operand is unary and becomes -1 * operand, so "-(5)" gives
-                    // -5.
+                    // -5. ProcessToken puts a 0 before a sign, so a binary "-" always has two.
                     if (operands.Count == 1 && token.Equals("-"))
                     {
                         double operand = operands.Pop();
@@ -221,6 +221,8 @@ namespace SolleZa.Common
                     case "+":
                     case "-":
                         ++cur;
+                        // A "-" at the start or after "(" is a sign: it works as 0 - x.
+                        if (token == "-" && (cur == 1 || expression[cur - 2] == '(')) _postfixTokens.Enqueue("0");
                         ProcessTokenOperatorPrecedenceSecond(token);
                         break;
                     case "*":
@@ -236,7 +238,9 @@ namespace SolleZa.Common
                         break;
                     case "%":
                         ++cur;
-                        _operators.Push(token);
+                        // Percent divides the operand just before it by 100.
+                        _postfixTokens.Enqueue("100");
+                        _postfixTokens.Enqueue("÷");
                         break;
                     case ")":
                         ++cur;

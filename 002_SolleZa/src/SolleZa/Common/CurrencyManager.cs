@@ -33,7 +33,8 @@ namespace SolleZa.Common
                 {
                     lock (_lock)
                     {
-                        instance = new CurrencyManager();
+                        if (instance == null)
+                            instance = new CurrencyManager();
                     }
                 }
                 return instance;

@@ -50,7 +50,7 @@ namespace SolleZa.Common
 			// e.g. 12.05 gives number 12 and temp2 "05".
 			ulong number = (ulong)Math.Truncate(number_);
 
-			var numberStr = number_.ToString();
+			var numberStr = number_.ToString(CultureInfo.InvariantCulture);
 
 			var temp = numberStr.Split('.');
 			var temp2 = "";
@@ -71,7 +71,7 @@ namespace SolleZa.Common
 			// e.g. "1E+20". Those values are spelled character by character instead of grouped.
 			if (numberStr.IndexOf('E') >= 0)
 			{
-				return GetEulerStringForHumanReading(number_.ToString());
+				return GetEulerStringForHumanReading(numberStr);
 			}
 
 			// Works from the largest group down. Each group count is spelled recursively and the
@@ -576,8 +576,9 @@ namespace SolleZa.Common
 				// 숫자만 골라내기
 				value = new Regex(@"\D").Replace(value, string.Empty);
 
-				// 국제전화 거는 상황을 대비해 82를 없앱니다
-				value = value.TrimStart(new[] { '8', '2' });
+				// 국제전화 거는 상황을 대비해 82를 없애고 국내 번호의 0을 붙입니다
+				if (value.StartsWith("82"))
+					value = "0" + value.Substring(2);
 
 				// 1588 같은 상담센터 번호는 8자리
 				if (value.Length == 8)
@@ -635,19 +636,19 @@ namespace SolleZa.Common
 				value = value.TrimStart(new[] { '1' });
 
 
+				// Laid out from the digit string itself, so a leading 0 stays.
 				if (value.Length == 7)
 				{
-					return Convert.ToInt64(value).ToString("###-####");
+					return string.Format("{0}-{1}", value.Substring(0, 3), value.Substring(3));
 				}
 				else if (value.Length == 10)
 				{
-					return Convert.ToInt64(value).ToString("###-###-####");
+					return string.Format("{0}-{1}-{2}", value.Substring(0, 3), value.Substring(3, 3), value.Substring(6));
 				}
 				else if (value.Length > 10)
 				{
-					// Digits past ten follow after a space, e.g. twelve digits use "###-###-####
-					// ##".
-					return Convert.ToInt64(value).ToString("###-###-#### " + new string('#', value.Length - 10));
+					// Digits past ten follow after a space, e.g. twelve digits become "555-123-4567 89".
+					return string.Format("{0}-{1}-{2} {3}", value.Substring(0, 3), value.Substring(3, 3), value.Substring(6, 4), value.Substring(10));
 				}
 			}
 

@@ -138,7 +138,7 @@ namespace SolleZa.Common
 			const char decimalSeparator = '.';
 			var result = "";
 
-			string numString = value + "";
+			string numString = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			var splitResult = numString.Split(decimalSeparator);
 
 			if (splitResult.Length > 1)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -44,15 +45,23 @@ namespace SolleZa.Common
                         if (preOperator == "×" || preOperator == "÷" || preOperator == "*" || preOperator == "/")
                         {
                             var digitString = GetDigitString(expression, i);
-                            if (!string.IsNullOrEmpty(digitString))
+                            if (!string.IsNullOrEmpty(digitString) && expression.IndexOf(digitString, i) == i)
                             {
                                 i = i + digitString.Length;
                                 preOperator = digitString;
                                 _postfixTokens.Enqueue("-" + digitString);
                             }
+                            else if (expression.IndexOf('(', i) == i)
+                            {
+                                // "-(" negates the bracket: a ÷ -(b) is worked as (a ÷ -1) ÷ (b).
+                                _postfixTokens.Enqueue("-1");
+                                ProcessTokenOperatorPrecedenceFirst(preOperator);
+                            }
                         }
                         else
                         {
+                            // A "-" at the start or after "(" is a sign: it works as 0 - x.
+                            if (preOperator == "" || preOperator == "(") _postfixTokens.Enqueue("0");
                             ProcessTokenOperatorPrecedenceSecond(token);
                             preOperator = token;
                         }
@@ -68,6 +77,7 @@ namespace SolleZa.Common
                     case "(":
                         i++;
                         _operators.Push(token);
+                        preOperator = token;
                         break;
                     case "%":
                         i++;
@@ -87,11 +97,18 @@ namespace SolleZa.Common
                             }
                             try
                             {
-                                double val = double.Parse(token2);
+                                double val = double.Parse(token2, CultureInfo.InvariantCulture);
                                 double val2 = val / 100;
-                                _postfixTokens.Enqueue(val2 + "");
+                                _postfixTokens.Enqueue(val2.ToString(CultureInfo.InvariantCulture));
                             }
-                            catch (Exception) { }
+                            catch (Exception)
+                            {
+                                // The last token is an operator, e.g. after ")": it goes back, and
+                                // what it ends is divided by 100.
+                                _postfixTokens.Enqueue(token2);
+                                _postfixTokens.Enqueue("100");
+                                _postfixTokens.Enqueue("÷");
+                            }
                         }
                         break;
 

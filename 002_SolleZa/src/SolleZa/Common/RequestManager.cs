@@ -26,7 +26,8 @@ namespace SolleZa.Common
                 {
                     lock (_lock)
                     {
-                        instance = new RequestManager();
+                        if (instance == null)
+                            instance = new RequestManager();
                     }
                 }
                 return instance;

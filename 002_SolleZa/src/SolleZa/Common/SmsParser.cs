@@ -64,7 +64,7 @@ namespace SolleZa.Common
             var sb = new StringBuilder();
             for (int i = 0; i < moneyList.Count; i++)
             {
-                var matchResult = Regex.Match(moneyList[i], "\\d+((.|,)\\d+)?");
+                var matchResult = Regex.Match(moneyList[i], "\\d+((\\.|,)\\d+)*");
                 string value = null;
                 while (matchResult.Success)
                 {
@@ -100,7 +100,8 @@ namespace SolleZa.Common
                 {
                     lock (_lock)
                     {
-                        _instance = new RegexSeletor();
+                        if (_instance == null)
+                            _instance = new RegexSeletor();
                     }
                 }
                 return _instance;

@@ -59,7 +59,7 @@ namespace SolleZa.Common
                 }
             }
 
-            shift %= cipheredBase64Chars.Length;
+            shift %= Math.Max(1, cipheredBase64Chars.Length);
             var shiftedText = cipheredBase64Chars.ToString();
             if (shift > 0)
             {
@@ -107,7 +107,7 @@ namespace SolleZa.Common
 
             var encryptedText = cipherWithoutEqualSign.ToString();
 
-            shift %= cipherWithoutEqualSign.Length;
+            shift %= Math.Max(1, cipherWithoutEqualSign.Length);
             if (shift > 0)
             {
                 encryptedText = encryptedText.Substring(encryptedText.Length - shift) + encryptedText.Substring(0, encryptedText.Length - shift);

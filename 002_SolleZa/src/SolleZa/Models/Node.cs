@@ -27,6 +27,11 @@ namespace SolleZa.Models
 
         public string OperatorType { get; set; }
 
+        /// <summary>
+        /// A "(" put in for a ")" that had no pending "(".
+        /// </summary>
+        public bool Inserted { get; set; }
+
         public bool IsArithmetic()
         {
             return Arithmetics.Contains(OperatorType);

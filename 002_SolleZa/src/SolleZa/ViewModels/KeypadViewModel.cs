@@ -255,7 +255,8 @@ namespace SolleZa.ViewModels
             if (ProcessCalculating())
             {
                 var rootPage = App.CurrentPage as MainPage;
-                rootPage.AddLabel(CalculatedProcess, CalculatedResult, false);
+                if (rootPage != null)
+                    rootPage.AddLabel(CalculatedProcess, CalculatedResult, false);
 
                 if (Settings.Instance.UseNmode && Settings.Instance.UseZeroSkip)
                 {

@@ -62,9 +62,9 @@ namespace SolleZa.Drod
                 // Set rendered view scroll at the same point as element view (only when ContentSize property change)
                 if (ChildCount > 0 && e.PropertyName == "ContentSize")
                 {
-                    // The cast assumes the first child is a HorizontalScrollView; another child
-                    // type throws InvalidCastException, which the catch below does not handle.
-                    var handler = (HorizontalScrollView)GetChildAt(0);
+                    // The first child is a HorizontalScrollView only when the view scrolls
+                    // horizontally; otherwise there is no inner child to scroll right.
+                    var handler = GetChildAt(0) as HorizontalScrollView;
                     // The 100 ms delay lets the native layout take up the new content size before
                     // scrolling, so the scroll reaches the true end.
                     PostDelayed(new Java.Lang.Runnable(() =>
@@ -72,7 +72,7 @@ namespace SolleZa.Drod
                         // Vertical scroll goes to the bottom on this view, horizontal scroll goes
                         // to the right on the inner child.
                         FullScroll(FocusSearchDirection.Down);
-                        handler.FullScroll(FocusSearchDirection.Right);
+                        handler?.FullScroll(FocusSearchDirection.Right);
                     }), 100);
                 }
             }
