@@ -7,7 +7,6 @@ using SolleZa.Controls;
 using SolleZa.Droid;
 using SolleZa.Droid.Helpers;
 using SolleZa.Droid.Renderers;
-using SolleZa.Drod;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;

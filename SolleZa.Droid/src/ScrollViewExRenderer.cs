@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using Android.Widget;
 using SolleZa.Controls;
-using SolleZa.Drod;
+using SolleZa.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Object = Java.Lang.Object;
@@ -15,7 +15,7 @@ using Android.OS;
 using Action = System.Action;
 
 [assembly: ExportRenderer(typeof(ScrollViewEx), typeof(ScrollViewExRenderer))]
-namespace SolleZa.Drod
+namespace SolleZa.Droid
 {
     /// <summary>
     /// Renderer for the custom scroll view that hides the native scroll bars and keeps the native
