@@ -89,20 +89,20 @@ namespace SolleZa.Droid
                 {
                     // Bit 1 is only set while the swipe tooltip exists, so the swipe hint counts
                     // as seen only when it was actually on screen.
-                    menuOpenedFlag = UserPreferenceHelper.GetInt("Key_CurrencyMenuOpened");
+                    menuOpenedFlag = UserPreferenceHelper.GetInt(Global.Key_CurrencyMenuOpened);
                     if ((menuOpenedFlag & 1) == 0)
-                        UserPreferenceHelper.SetInt("Key_CurrencyMenuOpened", menuOpenedFlag | 1);
+                        UserPreferenceHelper.SetInt(Global.Key_CurrencyMenuOpened, menuOpenedFlag | 1);
 
                     swipeTooltipView.Hide();
                 }
                 RefreshMenuData();
 
                 // The flag is read again because the block above may have changed it.
-                menuOpenedFlag = UserPreferenceHelper.GetInt("Key_CurrencyMenuOpened");
+                menuOpenedFlag = UserPreferenceHelper.GetInt(Global.Key_CurrencyMenuOpened);
                 if ((menuOpenedFlag & 2) == 0)
                     ShowTooltipMenuInfo();
 
-                new GAManager(this).SendScreen("CurrencyMenu");
+                new GAManager(this).SendScreen(Global.ScreenName_CurrencyMenu);
             };
             resideMenu.Closed += (s, e) =>
             {
@@ -184,7 +184,7 @@ namespace SolleZa.Droid
             int resId = (int)typeof(Resource.Drawable).GetField("flag_" + standardCurrencyInfo.ISOCurrencySymbol).GetValue(null);
             headerViewParent.AddView(headerView);
 
-            if ((UserPreferenceHelper.GetInt("Key_CurrencyMenuOpened") & 1) == 0)
+            if ((UserPreferenceHelper.GetInt(Global.Key_CurrencyMenuOpened) & 1) == 0)
                 ShowTooltipSwipe();
 
             // update currency rate info 
@@ -313,8 +313,8 @@ namespace SolleZa.Droid
             {
                 if (containsTouch)
                 {
-                    var menuOpenedFlag = UserPreferenceHelper.GetInt("Key_CurrencyMenuOpened");
-                    UserPreferenceHelper.SetInt("Key_CurrencyMenuOpened", menuOpenedFlag | 2);
+                    var menuOpenedFlag = UserPreferenceHelper.GetInt(Global.Key_CurrencyMenuOpened);
+                    UserPreferenceHelper.SetInt(Global.Key_CurrencyMenuOpened, menuOpenedFlag | 2);
                 }
             }
 
@@ -345,7 +345,7 @@ namespace SolleZa.Droid
         {
             base.OnCreate(savedInstanceState);
 
-            new GAManager(this).SendScreen("Main");
+            new GAManager(this).SendScreen(Global.ScreenName_Main);
 
             // Set our view from the "main" layout resource
             SetContentView(Resource.Layout.activity_main);
@@ -361,7 +361,7 @@ namespace SolleZa.Droid
             InitViews();
 
             // if this is first running, then start instruction activity
-            if (UserPreferenceHelper.GetBool("ShowedInstructionsView") == false)
+            if (UserPreferenceHelper.GetBool(Global.Key_ShowedInstructionsView) == false)
             {
                 var intent = new Intent(Android.App.Application.Context, typeof(InstructionsActivity));
                 StartActivityForResult(intent, 1);

@@ -151,7 +151,7 @@ namespace SolleZa.Droid.Activities
         {
             // This records that the instructions were seen and reports Ok to the caller before the
             // activity finishes.
-            UserPreference.Instance.SetBool("ShowedInstructionsView", true);
+            UserPreference.Instance.SetBool(SolleZa.Common.Global.Key_ShowedInstructionsView, true);
             SetResult(Result.Ok);
         }
 

@@ -39,7 +39,7 @@ namespace SolleZa.Droid.Activities
 
             OverridePendingTransition(Resource.Animation.abc_grow_fade_in_from_bottom, Resource.Animation.fade_in);
 
-            new SolleZa.Droid.Managers.GAManager(this).SendScreen("SmsManager");
+            new SolleZa.Droid.Managers.GAManager(this).SendScreen(Global.ScreenName_SmsManager);
 
             SetContentView(Resource.Layout.SmsMsgsView);
 

@@ -167,7 +167,7 @@ namespace SolleZa.Droid.Fragments
         {
             base.OnResume();
 
-            new SolleZa.Droid.Managers.GAManager(Activity).SendScreen("Settings_OptionalFunction");
+            new SolleZa.Droid.Managers.GAManager(Activity).SendScreen(Global.ScreenName_Settings_OptionalFunction);
         }
 
         #endregion

@@ -227,7 +227,7 @@ namespace SolleZa.Droid.ViewModels
             // The stored input is restored before SelectedPersonIndex is set. That setter
             // recalculates and saves, and doing it first would overwrite the stored input with an
             // empty container.
-            var json = Droid.Helpers.SaveAndLoadHelper.LoadText("BankAccountNumber");
+            var json = Droid.Helpers.SaveAndLoadHelper.LoadText(Common.Global.Key_SaveCalculationProcess);
             if (!string.IsNullOrEmpty(json))
             {
                 _actionContainer.SetJson(json);
@@ -400,7 +400,7 @@ namespace SolleZa.Droid.ViewModels
         {
             // This key must match the one read in InitData, or the input will not survive a
             // restart.
-            Droid.Helpers.SaveAndLoadHelper.SaveText("BankAccountNumber", _actionContainer.ToJson());
+            Droid.Helpers.SaveAndLoadHelper.SaveText(Common.Global.Key_SaveCalculationProcess, _actionContainer.ToJson());
         }
 
         private void InitView()

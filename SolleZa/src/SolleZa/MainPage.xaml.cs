@@ -24,14 +24,14 @@ namespace SolleZa
         {
             InitializeComponent();
             InitView();
-            DependencyService.Get<IGA>().SendScreen("Main");
+            DependencyService.Get<IGA>().SendScreen(Global.ScreenName_Main);
             NavigationPage.SetHasNavigationBar(this,false);
         }
 
         protected override  async void OnAppearing()
         {
             ShowAd();
-            if (!DependencyService.Get<IUserPreference>().GetBool("ShowedInstructionsView"))
+            if (!DependencyService.Get<IUserPreference>().GetBool(Global.Key_ShowedInstructionsView))
             {
                 DependencyService.Get<IActivityManager>().ShowPopupActivity("InstructionsViewController");
             }

@@ -65,7 +65,7 @@ namespace SolleZa.Common
 
         void LoadSavedCurrencyRates()
         {
-            string dataString = DependencyService.Get<IUserPreference>().GetString("Key_CurrencyRates");
+            string dataString = DependencyService.Get<IUserPreference>().GetString(Global.Key_CurrencyRates);
             if (!string.IsNullOrEmpty(dataString))
             {
                 var savedData = JsonConvert.DeserializeObject<Dictionary<long, List<CurrencyRate>>>(dataString);
@@ -89,7 +89,7 @@ namespace SolleZa.Common
             var dict = new Dictionary<long, List<CurrencyRate>>();
             dict.Add(DateTime.Now.Ticks, data);
             string dataString = JsonConvert.SerializeObject(dict);
-            DependencyService.Get<IUserPreference>().SetString("Key_CurrencyRates", dataString);
+            DependencyService.Get<IUserPreference>().SetString(Global.Key_CurrencyRates, dataString);
         }
 
         public void SetCurrencyRates(List<CurrencyRate> data)
@@ -121,7 +121,7 @@ namespace SolleZa.Common
 
         private void LoadSavedPriority()
         {
-            string saveString = DependencyService.Get<IUserPreference>().GetString("Key_CurrencyPriority");
+            string saveString = DependencyService.Get<IUserPreference>().GetString(Global.Key_CurrencyPriority);
             if (!string.IsNullOrEmpty(saveString))
             {
                 Dictionary<string, int> dict = JsonConvert.DeserializeObject<Dictionary<string, int>>(saveString);
@@ -132,7 +132,7 @@ namespace SolleZa.Common
         private void SavePriority()
         {
             string dataString = JsonConvert.SerializeObject(priorities);
-            DependencyService.Get<IUserPreference>().SetString("Key_CurrencyPriority", dataString);
+            DependencyService.Get<IUserPreference>().SetString(Global.Key_CurrencyPriority, dataString);
         }
 
         public void IncreasePriority(string isoCurrencySymbol)

@@ -16,7 +16,7 @@ namespace SolleZa.Common
             set
             {
                 useNmode = value;
-                DependencyService.Get<IUserPreference>().SetBool("UseNmode", value);
+                DependencyService.Get<IUserPreference>().SetBool(Global.Key_UseNmode, value);
             }
         }
 
@@ -26,7 +26,7 @@ namespace SolleZa.Common
             set
             {
                 personCount = value;
-                DependencyService.Get<IUserPreference>().SetInt("PersonCount", value);
+                DependencyService.Get<IUserPreference>().SetInt(Global.Key_PersonCount, value);
             }
         }
 
@@ -36,7 +36,7 @@ namespace SolleZa.Common
             set
             {
                 useZeroSkip = value;
-                DependencyService.Get<IUserPreference>().SetBool("UseZeroSkip", value);
+                DependencyService.Get<IUserPreference>().SetBool(Global.Key_UseZeroSkip, value);
             }
         }
 
@@ -46,7 +46,7 @@ namespace SolleZa.Common
             set
             {
                 zeroSkipCount = value;
-                DependencyService.Get<IUserPreference>().SetInt("ZeroSkipCount", value);
+                DependencyService.Get<IUserPreference>().SetInt(Global.Key_ZeroSkipCount, value);
             }
         }
 
@@ -59,7 +59,7 @@ namespace SolleZa.Common
             set
             {
                 bankName = value;
-                DependencyService.Get<IUserPreference>().SetString("BankName", value);
+                DependencyService.Get<IUserPreference>().SetString(Global.Key_BankName, value);
             }
         }
 
@@ -72,7 +72,7 @@ namespace SolleZa.Common
             set
             {
                 bankAccountNumber = value;
-                DependencyService.Get<IUserPreference>().SetString("BankAccountNumber", value);
+                DependencyService.Get<IUserPreference>().SetString(Global.Key_BankAccountNumber, value);
             }
         }
 
@@ -87,7 +87,7 @@ namespace SolleZa.Common
                     return currencyInfo;
                 }
 
-                var serializedData = DependencyService.Get<IUserPreference>().GetString("Key_RegionName");
+                var serializedData = DependencyService.Get<IUserPreference>().GetString(Global.Key_RegionName);
                 if (!string.IsNullOrEmpty(serializedData))
                 {
                     currencyInfo = CurrencyInfo.Deserialize(serializedData);
@@ -97,7 +97,7 @@ namespace SolleZa.Common
             set
             {
                 currencyInfo = value;
-                DependencyService.Get<IUserPreference>().SetString("Key_RegionName", currencyInfo.Serialize());
+                DependencyService.Get<IUserPreference>().SetString(Global.Key_RegionName, currencyInfo.Serialize());
             }
         }
 
@@ -136,17 +136,17 @@ namespace SolleZa.Common
         {
             var userPreference = DependencyService.Get<IUserPreference>();
 
-            useNmode = userPreference.GetBool("UseNmode");
-            personCount = userPreference.GetInt("PersonCount");
-            useZeroSkip = userPreference.GetBool("UseZeroSkip");
-            zeroSkipCount = userPreference.GetInt("ZeroSkipCount");
+            useNmode = userPreference.GetBool(Global.Key_UseNmode);
+            personCount = userPreference.GetInt(Global.Key_PersonCount);
+            useZeroSkip = userPreference.GetBool(Global.Key_UseZeroSkip);
+            zeroSkipCount = userPreference.GetInt(Global.Key_ZeroSkipCount);
             if (zeroSkipCount < 1)
             {
                 zeroSkipCount = 1;
             }
 
-            bankName = userPreference.GetString("BankName");
-            bankAccountNumber = userPreference.GetString("BankAccountNumber");
+            bankName = userPreference.GetString(Global.Key_BankName);
+            bankAccountNumber = userPreference.GetString(Global.Key_BankAccountNumber);
         }
     }
 }

@@ -168,7 +168,7 @@ namespace SolleZa.ViewModels
 
             // Must be the same key that SaveCalculatingHistory writes to, or the saved expression
             // is never read back.
-            string expression = DependencyService.Get<ISaveAndLoad>().LoadText("BankAccountNumber");
+            string expression = DependencyService.Get<ISaveAndLoad>().LoadText(Global.Key_SaveCalculationProcess);
             if (!string.IsNullOrEmpty(expression))
             {
                 _actionContainer.SetJson(expression);
@@ -310,7 +310,7 @@ namespace SolleZa.ViewModels
         private void SaveCalculatingHistory()
         {
             var currentExpression = _actionContainer.ToJson();
-            DependencyService.Get<ISaveAndLoad>().SaveText("BankAccountNumber", currentExpression);
+            DependencyService.Get<ISaveAndLoad>().SaveText(Global.Key_SaveCalculationProcess, currentExpression);
         }
 
         private void PlayButtonSound()
