@@ -410,9 +410,9 @@ namespace SolleZa.Droid
             // index 2 splits among 3.
             if (e.PropertyName == "SelectedPersonIndex")
             {
-                var selectedPersonCount = keypadViewModel.SelectedPersonIndex;
+                var selectedPersonIndex = keypadViewModel.SelectedPersonIndex;
 
-                if (selectedPersonCount == 0)
+                if (selectedPersonIndex == 0)
                 {
                     Settings.Instance.UseNmode = false;
                     Settings.Instance.PersonCount = 0;
@@ -420,7 +420,7 @@ namespace SolleZa.Droid
                 }
 
                 Settings.Instance.UseNmode = true;
-                Settings.Instance.PersonCount = selectedPersonCount + 1;
+                Settings.Instance.PersonCount = selectedPersonIndex + 1;
             }
         }
 

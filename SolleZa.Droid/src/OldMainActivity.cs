@@ -136,7 +136,7 @@ namespace SolleZa.Droid
 
                 // The position is read once with a 20000 ms timeout and is not kept. Timeouts and
                 // any other errors are swallowed, so startup never fails here.
-                var position = await locator.GetPositionAsync(20000);
+                await locator.GetPositionAsync(20000);
             }
             catch (Exception)
             {

@@ -64,7 +64,7 @@ namespace SolleZa.Droid
                 {
                     // The first child is a HorizontalScrollView only when the view scrolls
                     // horizontally; otherwise there is no inner child to scroll right.
-                    var handler = GetChildAt(0) as HorizontalScrollView;
+                    var horizontalScrollView = GetChildAt(0) as HorizontalScrollView;
                     // The 100 ms delay lets the native layout take up the new content size before
                     // scrolling, so the scroll reaches the true end.
                     PostDelayed(new Java.Lang.Runnable(() =>
@@ -72,7 +72,7 @@ namespace SolleZa.Droid
                         // Vertical scroll goes to the bottom on this view, horizontal scroll goes
                         // to the right on the inner child.
                         FullScroll(FocusSearchDirection.Down);
-                        handler?.FullScroll(FocusSearchDirection.Right);
+                        horizontalScrollView?.FullScroll(FocusSearchDirection.Right);
                     }), 100);
                 }
             }

@@ -216,12 +216,12 @@ public static class JSonHelper
         }
         else if (collection is List<object>)
         {
-            List<object> tmp = collection as List<object>;
+            List<object> list = collection as List<object>;
 
-            for (int i = 0; i < tmp.Count; i++)
+            for (int i = 0; i < list.Count; i++)
             {
                 // List positions become keys, so the first item is key 0.
-                converted.Add(i, tmp[i]);
+                converted.Add(i, list[i]);
             }
         }
 

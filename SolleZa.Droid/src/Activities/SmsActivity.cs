@@ -143,7 +143,7 @@ namespace SolleZa.Droid.Activities
                                {
                                    permissionManager.RequestPermissions(new[] { Android.Manifest.Permission.ReadSms }, async (permissionResult_) =>
                                    {
-                                       var confirm = await UIHelper.ShowConfirm(this, "NEED PERMISSION", "Finish activity!!");
+                                       await UIHelper.ShowConfirm(this, "NEED PERMISSION", "Finish activity!!");
 
                                        Finish();
                                    });

@@ -14,8 +14,7 @@ namespace SolleZa.Droid.Helpers
 
             // Returns only the first item's text. This is null when that item holds a URI or
             // intent, or when the clipboard is empty.
-            var item = service.PrimaryClip?.GetItemAt(0).Text;
-            return item;        
+            return service.PrimaryClip?.GetItemAt(0).Text;
         }
 
         public static void SetText(string text)

@@ -19,11 +19,10 @@ namespace SolleZa.Droid.Helpers
 			}
 
 			name = name.ToUpper();
-			var culture = CultureInfo.GetCultures(CultureTypes.SpecificCultures)
+			return CultureInfo.GetCultures(CultureTypes.SpecificCultures)
 				.Where(x => new RegionInfo(x.Name).ThreeLetterISORegionName.ToUpper() == name)
 				.Select(x => new RegionInfo(x.Name).TwoLetterISORegionName)
 				.FirstOrDefault();
-			return culture;
 		}
 
 		// http://stackoverflow.com/questions/11275362/how-to-get-all-countries-from-regioninfogetcultures

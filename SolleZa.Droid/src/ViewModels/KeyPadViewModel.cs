@@ -496,9 +496,9 @@ namespace SolleZa.Droid.ViewModels
                     {
                         // The resource text holds a literal backslash-n, which is turned into a
                         // real line break here.
-                        var failed = await Droid.Helpers.UIHelper.ShowConfirm(this.activity, Resourses.AppResources.Failure, Resourses.AppResources.PasteFailureMessage.Replace("\\n", Environment.NewLine));
+                        var confirmed = await Droid.Helpers.UIHelper.ShowConfirm(this.activity, Resourses.AppResources.Failure, Resourses.AppResources.PasteFailureMessage.Replace("\\n", Environment.NewLine));
                         // A report is sent only if the user confirms the dialog.
-                        if (failed)
+                        if (confirmed)
                         {
                             // Every digit is replaced before sending, so amounts and card numbers
                             // never leave the device. For example, "12,300" becomes "xx,xxx".
@@ -510,7 +510,7 @@ namespace SolleZa.Droid.ViewModels
                                 Sms = target
                             };
 
-                            var result = await Common.RequestManager.Instance.SendSmsBugReport(report);
+                            await Common.RequestManager.Instance.SendSmsBugReport(report);
                         }
                     }
                 }

@@ -80,7 +80,7 @@ namespace SolleZa
 
             // The install date is sent in UTC, with a single package entry for this app's version
             // and name.
-            var result = await Common.RequestManager.Instance.RegisterDevice(new SolleZa.Models.Device
+            await Common.RequestManager.Instance.RegisterDevice(new SolleZa.Models.Device
 			{
 				DeviceType = os, 
 				Uid = appInfo.UID(), 

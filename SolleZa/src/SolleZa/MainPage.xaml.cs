@@ -178,21 +178,15 @@ namespace SolleZa
             };
                 
             stackLayout.OnDown += (object s, EventArgs e) => {
-                var insetedLayout = s as TKStackLayout;
-                var expressionLabel = insetedLayout.Children[1];
-                var resultLabel = insetedLayout.Children[2];
+                var rowLayout = s as TKStackLayout;
                 // Press feedback keeps the row's RGB and drops alpha to 0.7. OnUp and OnCancel
                 // rebuild the color without alpha, which restores full opacity.
-                var _pressColor = new Color(insetedLayout.BackgroundColor.R, insetedLayout.BackgroundColor.G, insetedLayout.BackgroundColor.B, 0.7);
-                insetedLayout.BackgroundColor = _pressColor;
+                rowLayout.BackgroundColor = new Color(rowLayout.BackgroundColor.R, rowLayout.BackgroundColor.G, rowLayout.BackgroundColor.B, 0.7);
             };
             
             stackLayout.OnUp += (object s, EventArgs e) => {
-                var insetedLayout = s as TKStackLayout;
-                var expressionLabel = insetedLayout.Children[1];
-                var resultLabel = insetedLayout.Children[2];
-                var _pressColor = new Color(insetedLayout.BackgroundColor.R, insetedLayout.BackgroundColor.G, insetedLayout.BackgroundColor.B);
-                insetedLayout.BackgroundColor = _pressColor;
+                var rowLayout = s as TKStackLayout;
+                rowLayout.BackgroundColor = new Color(rowLayout.BackgroundColor.R, rowLayout.BackgroundColor.G, rowLayout.BackgroundColor.B);
                 
                 // The menu opens only on release, not on press, so a cancelled touch shows
                 // nothing.
@@ -200,11 +194,8 @@ namespace SolleZa
             };
 
             stackLayout.OnCancel += (object s, EventArgs e) => {
-                var insetedLayout = s as TKStackLayout;
-                var expressionLabel = insetedLayout.Children[1];
-                var resultLabel = insetedLayout.Children[2];
-                var _pressColor = new Color(insetedLayout.BackgroundColor.R, insetedLayout.BackgroundColor.G, insetedLayout.BackgroundColor.B);
-                insetedLayout.BackgroundColor = _pressColor;
+                var rowLayout = s as TKStackLayout;
+                rowLayout.BackgroundColor = new Color(rowLayout.BackgroundColor.R, rowLayout.BackgroundColor.G, rowLayout.BackgroundColor.B);
             };
             
             stackLayout.OnLongPress += (object sender, EventArgs args) => {

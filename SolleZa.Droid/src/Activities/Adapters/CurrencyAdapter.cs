@@ -56,8 +56,8 @@ namespace SolleZa.Droid.Activities.Adapters
             {
                 view = LayoutInflater.From (context).Inflate (Resource.Layout.platform_currency_ui_input_small_item, null);
 
-                var noto_sans_5 = Typeface.CreateFromAsset (context.Assets, "fonts/NotoSans-Regular.ttf");
-                view.FindViewById<TextView>(Resource.Id.currency_tv).Typeface = noto_sans_5;
+                var notoSans = Typeface.CreateFromAsset (context.Assets, "fonts/NotoSans-Regular.ttf");
+                view.FindViewById<TextView>(Resource.Id.currency_tv).Typeface = notoSans;
             }
 
             var tv = view.FindViewById<TextView> (Resource.Id.currency_tv);

@@ -88,7 +88,7 @@ namespace SolleZa.Droid.Activities.Adapters
 
       if (shareButton != null)
       {
-        var index = (int)((View) shareButton).Tag;
+        var index = (int)shareButton.Tag;
         var currency = this.data[index];
         // Copies the raw value, not the formatted label text.
         ClipboardHelper.SetText(currency.Symbol + currency.CurrentValue);

@@ -67,7 +67,7 @@ namespace SolleZa.Common
         /// <summary>
         /// True only when the last node is the sign-change operator.
         /// </summary>
-        public bool IsLastEventPositiveOrNegaTive()
+        public bool IsLastEventPositiveOrNegative()
         {
             bool result = false;
             if (_nodes.Count > 0)

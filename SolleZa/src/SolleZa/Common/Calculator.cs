@@ -50,7 +50,7 @@ namespace SolleZa.Common
             Stack<double> operands = new Stack<double>();
             // A single token with no operator is a bare number, and its value is returned from the
             // stack at the end.
-            bool oOperator = (_postfixTokens.Count == 1) ? true : false;
+            bool bareNumber = _postfixTokens.Count == 1;
 
             while (_postfixTokens.Count > 0)
             {
@@ -67,10 +67,7 @@ namespace SolleZa.Common
                     {
                         double operand = operands.Pop();
 
-                        double temp1 = -1;
-                        token = "*";
-
-                        calculateValue = Calculate(temp1, operand, token);
+                        calculateValue = Calculate(-1, operand, "*");
                         operands.Push(calculateValue);
                         continue;
                     }
@@ -92,7 +89,7 @@ namespace SolleZa.Common
                 }
             }
 
-            if (oOperator && operands.Count > 0)
+            if (bareNumber && operands.Count > 0)
             {
                 calculateValue = operands.Pop();
             }

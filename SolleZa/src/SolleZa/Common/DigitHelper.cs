@@ -47,16 +47,16 @@ namespace SolleZa.Common
 		private static string NumberToWords_(double number_)
 		{
 			// The integer part feeds the grouped words. Fraction digits come from the string form,
-			// e.g. 12.05 gives number 12 and temp2 "05".
+			// e.g. 12.05 gives number 12 and fraction "05".
 			ulong number = (ulong)Math.Truncate(number_);
 
 			var numberStr = number_.ToString(CultureInfo.InvariantCulture);
 
-			var temp = numberStr.Split('.');
-			var temp2 = "";
-			if (temp.Length > 1)
+			var parts = numberStr.Split('.');
+			var fraction = "";
+			if (parts.Length > 1)
 			{
-				temp2 = temp[1];
+				fraction = parts[1];
 			}
 
 			if (number_ == 0)
@@ -164,7 +164,7 @@ namespace SolleZa.Common
 				}
 			}
 
-			if (!string.IsNullOrEmpty(temp2))
+			if (!string.IsNullOrEmpty(fraction))
 			{
 				// Without this, 0.5 would read as just point five, because the integer groups
 				// added nothing.
@@ -186,14 +186,14 @@ namespace SolleZa.Common
 				AppResources.Eight,
 				AppResources.Nine
 			     };
-				foreach (var c in temp2.ToCharArray())
+				foreach (var c in fraction.ToCharArray())
 				{
 					// Subtracting 48 ('0') maps '0'..'9' to 0..9. Any other character falls
 					// outside the table and is skipped.
-					var number2 = (int)c - 48;
-					if ((0 <= number2 && number2 < unitsMap.Length))
+					var digit = c - 48;
+					if ((0 <= digit && digit < unitsMap.Length))
 					{
-						words += " " + unitsMap[number2];
+						words += " " + unitsMap[digit];
 					}
 				}
 			}
@@ -213,11 +213,11 @@ namespace SolleZa.Common
 
 			var numberStr = number_.ToString();
 
-			var temp = numberStr.Split('.');
-			var temp2 = "";
-			if (temp.Length > 1)
+			var parts = numberStr.Split('.');
+			var fraction = "";
+			if (parts.Length > 1)
 			{
-				temp2 = temp[1];
+				fraction = parts[1];
 			}
 
 			if (number_ == 0)
@@ -312,7 +312,7 @@ namespace SolleZa.Common
 				}
 			}
 
-			if (!string.IsNullOrEmpty(temp2))
+			if (!string.IsNullOrEmpty(fraction))
 			{
 				if (Math.Truncate(number_) == 0)
 					words += AppResources.Zero;
@@ -334,12 +334,12 @@ namespace SolleZa.Common
 				AppResources.Eight,
 				AppResources.Nine
 			     };
-				foreach (var c in temp2.ToCharArray())
+				foreach (var c in fraction.ToCharArray())
 				{
-					var number2 = (int)c - 48;
-					if ((0 <= number2 && number2 < unitsMap.Length))
+					var digit = c - 48;
+					if ((0 <= digit && digit < unitsMap.Length))
 					{
-						words += unitsMap[number2];
+						words += unitsMap[digit];
 					}
 				}
 			}
@@ -463,9 +463,9 @@ namespace SolleZa.Common
 			{
 				char c = array[i];
 
-				int number2 = (int)c - 48;
+				int digit = c - 48;
 				// '+' matches no branch and is dropped.
-				if ((0 <= number2 && number2 < unitsMap.Length))
+				if ((0 <= digit && digit < unitsMap.Length))
 				{
 					if (hat)
 					{
@@ -473,7 +473,7 @@ namespace SolleZa.Common
 					}
 					else
 					{
-						text += unitsMap[number2] + " ";
+						text += unitsMap[digit] + " ";
 					}
 				}
 				else if (c == '.')
@@ -495,8 +495,8 @@ namespace SolleZa.Common
 			if (!string.IsNullOrEmpty(exp))
 			{
 				// double.Parse drops the exponent's leading zeros, so "05" reads as five.
-				var eh = double.Parse(exp);
-				text += NumberToWords(eh);
+				var exponent = double.Parse(exp);
+				text += NumberToWords(exponent);
 			}
 
 			return text;
@@ -518,8 +518,8 @@ namespace SolleZa.Common
 			{
 				char c = array[i];
 
-				int number2 = (int)c - 48;
-				if ((0 <= number2 && number2 < unitsMap.Length))
+				int digit = c - 48;
+				if ((0 <= digit && digit < unitsMap.Length))
 				{
 					if (hat)
 					{
@@ -527,7 +527,7 @@ namespace SolleZa.Common
 					}
 					else
 					{
-						text += unitsMap[number2];
+						text += unitsMap[digit];
 					}
 				}
 				else if (c == '.')
@@ -547,8 +547,8 @@ namespace SolleZa.Common
 
 			if (!string.IsNullOrEmpty(exp))
 			{
-				var eh = double.Parse(exp);
-				text += NumberToWords(eh);
+				var exponent = double.Parse(exp);
+				text += NumberToWords(exponent);
 			}
 
 			return text;

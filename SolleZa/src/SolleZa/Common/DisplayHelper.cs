@@ -52,7 +52,7 @@ namespace SolleZa.Common
 
 				string nmodeCalcResult = "";
 
-				string calcResultLetter2 = DigitHelper.NumberToWords(result);
+				calcResultLetter = DigitHelper.NumberToWords(result);
 
 				if (Settings.Instance.UseNmode)
 				{
@@ -72,7 +72,7 @@ namespace SolleZa.Common
 					// For KRW the shown share is rounded up to a whole won, so the shares add up
 					// to at least the total.
 					double preResult = result / Settings.Instance.PersonCount;
-					calcResultLetter2 = AppResources.Each + " " + DigitHelper.NumberToWords(Math.Truncate(preResult * 100) / 100);
+					calcResultLetter = AppResources.Each + " " + DigitHelper.NumberToWords(Math.Truncate(preResult * 100) / 100);
 
 					//korean won support
 					if (currencyInfo != null && currencyInfo.ISOCurrencySymbol == "KRW")
@@ -84,7 +84,6 @@ namespace SolleZa.Common
 				}
 
 				calcResult = FormatNumberString(result) + nmodeCalcResult;
-				calcResultLetter = calcResultLetter2;
 			}
 			catch (Exception ex)
 			{
@@ -147,8 +146,8 @@ namespace SolleZa.Common
 				{
 					roundValue = splitResult[1].Length;
 				}
-				string temp2 = (splitResult[1].Length > 2) ? splitResult[1].Substring(0, roundValue) : splitResult[1];
-				result = GetStringWithComma(splitResult[0]) + decimalSeparator + temp2;
+				string fraction = (splitResult[1].Length > 2) ? splitResult[1].Substring(0, roundValue) : splitResult[1];
+				result = GetStringWithComma(splitResult[0]) + decimalSeparator + fraction;
 			}
 			else
 			{

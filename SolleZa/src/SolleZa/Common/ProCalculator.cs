@@ -83,7 +83,7 @@ namespace SolleZa.Common
                         i++;
                         if (_postfixTokens.Count > 0)
                         {
-                            var token2 = _postfixTokens.ElementAt(_postfixTokens.Count - 1);
+                            var lastToken = _postfixTokens.ElementAt(_postfixTokens.Count - 1);
                             var queue = new Queue<string>();
                             int keepCount = _postfixTokens.Count - 1;
                             for (int j = 0; j < keepCount; j++)
@@ -97,15 +97,15 @@ namespace SolleZa.Common
                             }
                             try
                             {
-                                double val = double.Parse(token2, CultureInfo.InvariantCulture);
-                                double val2 = val / 100;
-                                _postfixTokens.Enqueue(val2.ToString(CultureInfo.InvariantCulture));
+                                double val = double.Parse(lastToken, CultureInfo.InvariantCulture);
+                                double percentValue = val / 100;
+                                _postfixTokens.Enqueue(percentValue.ToString(CultureInfo.InvariantCulture));
                             }
                             catch (Exception)
                             {
                                 // The last token is an operator, e.g. after ")": it goes back, and
                                 // what it ends is divided by 100.
-                                _postfixTokens.Enqueue(token2);
+                                _postfixTokens.Enqueue(lastToken);
                                 _postfixTokens.Enqueue("100");
                                 _postfixTokens.Enqueue("÷");
                             }
@@ -166,12 +166,12 @@ namespace SolleZa.Common
 
         protected override bool IsOperator(string str)
         {
-            var retStr = base.IsOperator(str);
+            var isOperator = base.IsOperator(str);
             if (str == "positive_or_negative")
             {
-                retStr = true;
+                isOperator = true;
             }
-            return retStr;
+            return isOperator;
         }
     }
 }

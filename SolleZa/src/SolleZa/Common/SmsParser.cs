@@ -140,17 +140,17 @@ namespace SolleZa.Common
 
         public string Replace(string body)
         {
-            var tempoStr = body;
+            var replaced = body;
             switch (ISOCurrencySymbol)
             {
                 case "KRW":
                     var pattern = @"누적\s?(\d{1,3}(\,\d{3})*|(\d+))(\.\d{0,2})?원";
-                    tempoStr = Regex.Replace(body, pattern, "");
+                    replaced = Regex.Replace(body, pattern, "");
                     break;
                 case "USD":
                     break;
             }
-            return tempoStr;
+            return replaced;
         }
     }
 }

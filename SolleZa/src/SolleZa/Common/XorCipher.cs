@@ -10,7 +10,7 @@ namespace SolleZa.Common
 
         private const string BASE64 = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789+/";
 
-        private const string SUFFLED64 = "pI8KrRWSDEFk2LM0eyu9HAO1CdoQiP7T/+NqUjYfBnG4ltb35sZcmJ6whXvaVzgx";
+        private const string SHUFFLED64 = "pI8KrRWSDEFk2LM0eyu9HAO1CdoQiP7T/+NqUjYfBnG4ltb35sZcmJ6whXvaVzgx";
         private const int XOR_MASK = 75;
 
         public XorCipher()
@@ -39,7 +39,7 @@ namespace SolleZa.Common
 
         private string Encrypt(byte[] plaintextBytes, int shift = 0)
         {
-            char[] base64Chars = new char[(int)(plaintextBytes.Length * 2) + 4];
+            char[] base64Chars = new char[plaintextBytes.Length * 2 + 4];
             StringBuilder cipheredBase64Chars = new StringBuilder();
             StringBuilder equalSign = new StringBuilder();
 
@@ -55,7 +55,7 @@ namespace SolleZa.Common
                 else
                 {
                     int indexOfB64 = BASE64.IndexOf(b64char);
-                    cipheredBase64Chars.Append(SUFFLED64[indexOfB64]);
+                    cipheredBase64Chars.Append(SHUFFLED64[indexOfB64]);
                 }
             }
 
@@ -100,8 +100,8 @@ namespace SolleZa.Common
                 }
                 else
                 {
-                    int indexOfSufold = SUFFLED64.IndexOf((char)b);
-                    cipherWithoutEqualSign.Append(BASE64[indexOfSufold]);
+                    int indexOfShuffled = SHUFFLED64.IndexOf((char)b);
+                    cipherWithoutEqualSign.Append(BASE64[indexOfShuffled]);
                 }
             }
 
