@@ -36,7 +36,7 @@ namespace SolleZa.Droid.Dependencies
                 ShowActivity(className);
         }
 
-        public void SetRESideMenuForiOS()
+        public void SetResideMenuForiOS()
         {
             // Android has no such menu to set up.
         }

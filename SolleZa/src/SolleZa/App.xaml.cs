@@ -39,7 +39,7 @@ namespace SolleZa
             }
 
             var am = DependencyService.Get<IActivityManager>();
-            am.SetRESideMenuForiOS();
+            am.SetResideMenuForiOS();
 
             // Request is async void, so startup goes on without waiting for device registration,
             // and its outcome never reaches this caller.

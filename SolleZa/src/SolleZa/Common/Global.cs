@@ -17,10 +17,10 @@ namespace SolleZa.Common
 	public class Global
 	{
 		public const string BannerId = "YOUR_IOS_BANNER_AD_UNIT_ID";
-		public const string IntersitialId = "YOUR_IOS_INTERSTITIAL_AD_UNIT_ID";
+		public const string InterstitialId = "YOUR_IOS_INTERSTITIAL_AD_UNIT_ID";
 
 		public const string AndroidBannerId = "YOUR_ANDROID_BANNER_AD_UNIT_ID";
-		public const string AndroidIntersitialId = "YOUR_ANDROID_INTERSTITIAL_AD_UNIT_ID";
+		public const string AndroidInterstitialId = "YOUR_ANDROID_INTERSTITIAL_AD_UNIT_ID";
 
 		public const string GoogleAppLicenseKey_1 = "YOUR_LICENSE_KEY_PART_1";
 		public const string GoogleAppLicenseKey_2 = "YOUR_LICENSE_KEY_PART_2";

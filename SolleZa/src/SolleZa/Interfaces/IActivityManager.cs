@@ -10,6 +10,6 @@ namespace SolleZa.Interfaces
 
         void ShowPopupActivity(string className);
 
-        void SetRESideMenuForiOS();
+        void SetResideMenuForiOS();
     }
 }
